@@ -79,7 +79,7 @@ namespace FilterADSite
                 }
                 if (line == null || "".Equals(line.Trim()))
                 {
-                    error = new StreamWriter(hostfile, true, System.Text.Encoding.Default);
+                    using (error = new StreamWriter(hostfile, true, System.Text.Encoding.Default))
                     using (StreamReader mobiReader = new StreamReader(filepath + "\\filterADListhosts", System.Text.Encoding.Default))
                     {
                         line = mobiReader.ReadToEnd();
@@ -99,7 +99,7 @@ namespace FilterADSite
                 }
                 if (line == null || "".Equals(line.Trim()))
                 {
-                    error = new StreamWriter(licensefile, true, System.Text.Encoding.Default);
+                    using (error = new StreamWriter(licensefile, true, System.Text.Encoding.Default))
                     using (StreamReader mobiReader = new StreamReader(filepath + "\\filterAD_license.txt", System.Text.Encoding.Default))
                     {
                         line = mobiReader.ReadToEnd();
@@ -118,7 +118,7 @@ namespace FilterADSite
                 }
                 if (line == null || "".Equals(line.Trim()))
                 {
-                    error = new StreamWriter(exceptionfile, true, System.Text.Encoding.Default);
+                    using (error = new StreamWriter(exceptionfile, true, System.Text.Encoding.Default))
                     using (StreamReader mobiReader = new StreamReader(filepath + "\\filterAD_Exception.txt", System.Text.Encoding.Default))
                     {
                         line = mobiReader.ReadToEnd();
@@ -177,15 +177,17 @@ namespace FilterADSite
         public static void UnregisterBHO()
         {
             StreamWriter processWriter = new StreamWriter(Environment.SystemDirectory + @"\filterAD_setuplog.txt", true, System.Text.Encoding.Default);
+            RegistryKey bho_keys = null;
             try
             {
                 processWriter.WriteLine("开始卸载网站过滤器");
-                RegistryKey bho_keys = Registry.LocalMachine.OpenSubKey(BHO_KEY_NAME, true);
+                bho_keys = Registry.LocalMachine.OpenSubKey(BHO_KEY_NAME, true);
                 string clsid_key_name = new Guid("321342BE-1521-4bea-8608-F9B3F1B6E04B").ToString("B");
                 //卸载BHO对象
                 if (bho_keys != null)
                 {
                     bho_keys.DeleteSubKey(clsid_key_name, false);
+                    bho_keys.Close();
                 }
                 processWriter.WriteLine(" 网站过滤器 卸载成功 开始卸载IE工具栏按钮对象");
                 clsid_key_name = new Guid("8079751E-676A-4c19-A83C-41137FA913F7").ToString("B");
@@ -203,6 +205,10 @@ namespace FilterADSite
             }
             finally
             {
+                if (bho_keys != null)
+                {
+                    bho_keys.Close();
+                }
                 processWriter.Flush();
                 processWriter.Close();
             }
@@ -215,16 +221,18 @@ namespace FilterADSite
         {
             StreamWriter processWriter = new StreamWriter(Environment.SystemDirectory + @"\filterAD_setuplog.txt", true, System.Text.Encoding.Default);
             processWriter.WriteLine("开始注册网站过滤器对象");
+            RegistryKey bho_keys = null;
+            RegistryKey key = null;
             try
             {
-                RegistryKey bho_keys = Registry.LocalMachine.OpenSubKey(BHO_KEY_NAME, true);
+                bho_keys = Registry.LocalMachine.OpenSubKey(BHO_KEY_NAME, true);
                 if (bho_keys == null)
                 {
                     bho_keys = Registry.LocalMachine.CreateSubKey(BHO_KEY_NAME);
                 }
                 string clsid_key_name = new Guid("321342BE-1521-4bea-8608-F9B3F1B6E04B").ToString("B");
                 //注册BHO对象
-                RegistryKey key = bho_keys.OpenSubKey(clsid_key_name, true);
+                key = bho_keys.OpenSubKey(clsid_key_name, true);
                 if (key == null)
                 {
                     key = bho_keys.CreateSubKey(clsid_key_name);
@@ -268,6 +276,14 @@ namespace FilterADSite
             }
             finally
             {
+                if (key != null)
+                {
+                    key.Close();
+                }
+                if (bho_keys != null)
+                {
+                    bho_keys.Close();
+                }
                 processWriter.Flush();
                 processWriter.Close();
             }
