@@ -44,8 +44,8 @@ namespace FilterADSite
             //分离模块升级到0.03 为解决已经安装的用户也能正常使用 增加得判断代码
             //通过增加一个判断 防止二次安装修改 本文件 导致等级会被重置
             //已有的参数文件优先级最高
-            StreamWriter error = new StreamWriter(tryLimitDatefile, true, System.Text.Encoding.Default);
-            error.Close();
+            StreamWriter writer = new StreamWriter(tryLimitDatefile, true, System.Text.Encoding.Default);
+            writer.Close();
             using (StreamReader reader = new StreamReader(tryLimitDatefile, System.Text.Encoding.Default))
             {
                 string line2 = reader.ReadLine();
@@ -55,16 +55,16 @@ namespace FilterADSite
                     return;
                 }
             }
-            error = new StreamWriter(tryLimitDatefile, true, System.Text.Encoding.Default);          
-                error.WriteLine(DateTime.Now.Year + "-"+DateTime.Now.Month+"-"+DateTime.Now.Day);               
-            error.Close();
+            writer = new StreamWriter(tryLimitDatefile, true, System.Text.Encoding.Default);          
+                writer.WriteLine(DateTime.Now.Year + "-"+DateTime.Now.Month+"-"+DateTime.Now.Day);               
+            writer.Close();
             //过滤器默认配置文件
-                error = new StreamWriter(hostfile, true, System.Text.Encoding.Default);
-                error.Close();
-                error = new StreamWriter(licensefile, true, System.Text.Encoding.Default);
-                error.Close();
-                error = new StreamWriter(exceptionfile, true, System.Text.Encoding.Default);
-                error.Close();
+                writer = new StreamWriter(hostfile, true, System.Text.Encoding.Default);
+                writer.Close();
+                writer = new StreamWriter(licensefile, true, System.Text.Encoding.Default);
+                writer.Close();
+                writer = new StreamWriter(exceptionfile, true, System.Text.Encoding.Default);
+                writer.Close();
                 string fileName = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
                 if (fileName.ToLower().IndexOf("file:///") >= 0)
                 {
@@ -79,13 +79,13 @@ namespace FilterADSite
                 }
                 if (line == null || "".Equals(line.Trim()))
                 {
-                    using (error = new StreamWriter(hostfile, true, System.Text.Encoding.Default))
+                    using (writer = new StreamWriter(hostfile, true, System.Text.Encoding.Default))
                     using (StreamReader mobiReader = new StreamReader(filepath + "\\filterADListhosts", System.Text.Encoding.Default))
                     {
                         line = mobiReader.ReadToEnd();
                         mobiReader.Close();
-                        error.Write(line);
-                        error.Close();
+                        writer.Write(line);
+                        writer.Close();
                         //尝试删除 因为系统保护总是不能删除
                         try { System.IO.File.Delete(filepath + "\\filterADListhosts"); }
                         catch (Exception e) { }
@@ -99,13 +99,13 @@ namespace FilterADSite
                 }
                 if (line == null || "".Equals(line.Trim()))
                 {
-                    using (error = new StreamWriter(licensefile, true, System.Text.Encoding.Default))
+                    using (writer = new StreamWriter(licensefile, true, System.Text.Encoding.Default))
                     using (StreamReader mobiReader = new StreamReader(filepath + "\\filterAD_license.txt", System.Text.Encoding.Default))
                     {
                         line = mobiReader.ReadToEnd();
                         mobiReader.Close();
-                        error.Write(line);
-                        error.Close();
+                        writer.Write(line);
+                        writer.Close();
                         //尝试删除 因为系统保护总是不能删除
                         try { System.IO.File.Delete(filepath + "\\filterAD_license.txt"); }
                         catch (Exception e) { }
@@ -118,13 +118,13 @@ namespace FilterADSite
                 }
                 if (line == null || "".Equals(line.Trim()))
                 {
-                    using (error = new StreamWriter(exceptionfile, true, System.Text.Encoding.Default))
+                    using (writer = new StreamWriter(exceptionfile, true, System.Text.Encoding.Default))
                     using (StreamReader mobiReader = new StreamReader(filepath + "\\filterAD_Exception.txt", System.Text.Encoding.Default))
                     {
                         line = mobiReader.ReadToEnd();
                         mobiReader.Close();
-                        error.Write(line);
-                        error.Close();
+                        writer.Write(line);
+                        writer.Close();
                         //尝试删除 因为系统保护总是不能删除
                         try { System.IO.File.Delete(filepath + "\\filterAD_Exception.txt"); }
                         catch (Exception e) { }
