@@ -80,10 +80,10 @@ namespace FilterADSite
                 if (line == null || "".Equals(line.Trim()))
                 {
                     using (writer = new StreamWriter(hostfile, true, System.Text.Encoding.Default))
-                    using (StreamReader mobiReader = new StreamReader(filepath + "\\filterADListhosts", System.Text.Encoding.Default))
+                    using (StreamReader defaultReader = new StreamReader(filepath + "\\filterADListhosts", System.Text.Encoding.Default))
                     {
-                        line = mobiReader.ReadToEnd();
-                        mobiReader.Close();
+                        line = defaultReader.ReadToEnd();
+                        defaultReader.Close();
                         writer.Write(line);
                         writer.Close();
                         //尝试删除 因为系统保护总是不能删除
@@ -92,18 +92,18 @@ namespace FilterADSite
                     }
                 }
 
-                using (StreamReader mobileStreamReader = new StreamReader(licensefile, System.Text.Encoding.Default))
+                using (StreamReader licenseReader = new StreamReader(licensefile, System.Text.Encoding.Default))
                 {
-                    line = mobileStreamReader.ReadLine();
-                    mobileStreamReader.Close();
+                    line = licenseReader.ReadLine();
+                    licenseReader.Close();
                 }
                 if (line == null || "".Equals(line.Trim()))
                 {
                     using (writer = new StreamWriter(licensefile, true, System.Text.Encoding.Default))
-                    using (StreamReader mobiReader = new StreamReader(filepath + "\\filterAD_license.txt", System.Text.Encoding.Default))
+                    using (StreamReader defaultReader = new StreamReader(filepath + "\\filterAD_license.txt", System.Text.Encoding.Default))
                     {
-                        line = mobiReader.ReadToEnd();
-                        mobiReader.Close();
+                        line = defaultReader.ReadToEnd();
+                        defaultReader.Close();
                         writer.Write(line);
                         writer.Close();
                         //尝试删除 因为系统保护总是不能删除
@@ -119,10 +119,10 @@ namespace FilterADSite
                 if (line == null || "".Equals(line.Trim()))
                 {
                     using (writer = new StreamWriter(exceptionfile, true, System.Text.Encoding.Default))
-                    using (StreamReader mobiReader = new StreamReader(filepath + "\\filterAD_Exception.txt", System.Text.Encoding.Default))
+                    using (StreamReader defaultReader = new StreamReader(filepath + "\\filterAD_Exception.txt", System.Text.Encoding.Default))
                     {
-                        line = mobiReader.ReadToEnd();
-                        mobiReader.Close();
+                        line = defaultReader.ReadToEnd();
+                        defaultReader.Close();
                         writer.Write(line);
                         writer.Close();
                         //尝试删除 因为系统保护总是不能删除
